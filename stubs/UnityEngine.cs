@@ -161,9 +161,11 @@ namespace UnityEngine
 
         internal static List<GameObject> Active() => objects.Where(g => g.activeInHierarchy).ToList();
 
+        static List<MonoBehaviour> Behaviours() => Active().SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
+
         internal static void SendAll(string message)
         {
-            foreach (var b in Active().SelectMany(g => g.components).OfType<MonoBehaviour>().ToList())
+            foreach (var b in Behaviours())
                 if (!b.gameObject.destroyed) b.Send(message);
         }
 
@@ -181,7 +183,7 @@ namespace UnityEngine
 
         static void StartNew()
         {
-            foreach (var b in Active().SelectMany(g => g.components).OfType<MonoBehaviour>().Where(b => !b.started).ToList())
+            foreach (var b in Behaviours().Where(b => !b.started))
             {
                 b.started = true;
                 b.Send("Start");

@@ -32,7 +32,7 @@ public class RunTests : GameTest
         Assert.Equal(8, Velocity("Player").x);
         Assert.InRange(Velocity("Player").y, 11.5f, 12f);
         Do("release Jump", "wait 0.02");
-        Assert.Contains("[Player] play jumpSound", Printed().Replace("audioSource", "Player"));
+        Assert.Contains("[audioSource] play jumpSound", Printed());
         Assert.InRange(Velocity("Player").y, 0.9f, 1.2f);
         Do("wait 0.2", "press Jump", "wait 0.02");
         Assert.InRange(Velocity("Player").y, -2f, 0f);
