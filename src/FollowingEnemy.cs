@@ -9,6 +9,8 @@ public class FollowingEnemy : MonoBehaviour
     /// 9. Between 3 and 5 the last value is kept.
     /// </summary>
     private float currentRunSpeed = 8f;
+    // Added on top of the distance speed by IncreaseSpeedOverTime.
+    private float speedIncrease = 0f;
     private bool playerHit = false;
     private Rigidbody2D rb;
 
@@ -68,18 +70,17 @@ public class FollowingEnemy : MonoBehaviour
         {
             // Only the x velocity is driven, so y keeps its physics-controlled value such as
             // gravity.
-            rb.velocity = new Vector2(currentRunSpeed, rb.velocity.y);
+            rb.velocity = new Vector2(currentRunSpeed + speedIncrease, rb.velocity.y);
         }
     }
 
     private IEnumerator IncreaseSpeedOverTime()
     {
-        // Adds 2 every 50 s while below 16. Update's distance rules can overwrite these
-        // increments.
-        while (currentRunSpeed < 16f)
+        // Adds 2 every 50 s until 8 has been added, as the player's own speed rises from 8 to 16.
+        while (speedIncrease < 8f)
         {
             yield return new WaitForSeconds(50f);
-            currentRunSpeed += 2f;
+            speedIncrease += 2f;
         }
     }
 }

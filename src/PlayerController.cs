@@ -53,17 +53,21 @@ public class PlayerController : MonoBehaviour {
                 isSliding = false;
             }
             rigidBody.velocity = new Vector2(rigidBody.velocity.x, jumpForce);
+            audioSource.PlayOneShot(jumpSound);
         }
 
         // Releasing Jump while still rising keeps a tenth of the upward speed, so a jump rising at
         // 12 drops to 1.2 and a quick tap gives a short hop.
         if (Input.GetButtonUp("Jump") && rigidBody.velocity.y > 0) {
-            audioSource.PlayOneShot(jumpSound);
             rigidBody.velocity = new Vector2(rigidBody.velocity.x, rigidBody.velocity.y * 0.1f);
         }
 
         if (Input.GetButtonDown("Slide") && !isSliding) {
             isSliding = true;
+        }
+
+        if (Input.GetButtonUp("Slide")) {
+            isSliding = false;
         }
 
         if (Input.GetButton("Slide") && !isGrounded) {

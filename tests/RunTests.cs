@@ -31,8 +31,8 @@ public class RunTests : GameTest
         Do("wait 1", "press Jump", "wait 0.02");
         Assert.Equal(8, Velocity("Player").x);
         Assert.InRange(Velocity("Player").y, 11.5f, 12f);
-        Do("release Jump", "wait 0.02");
         Assert.Contains("[audioSource] play jumpSound", Printed());
+        Do("release Jump", "wait 0.02");
         Assert.InRange(Velocity("Player").y, 0.9f, 1.2f);
         Do("wait 0.2", "press Jump", "wait 0.02");
         Assert.InRange(Velocity("Player").y, -2f, 0f);
@@ -41,6 +41,8 @@ public class RunTests : GameTest
         Do("press Jump", "wait 0.5", "press Slide", "wait 0.1");
         Assert.Contains("[Player] Sliding = True", Printed());
         Assert.InRange(Velocity("Player").y, -8f, -4f);
+        Do("wait 1", "release Slide", "wait 0.02");
+        Assert.Contains("[Player] Sliding = False", Printed());
     }
 
     [Fact]
