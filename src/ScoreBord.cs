@@ -18,7 +18,7 @@ public class ScoreBord : MonoBehaviour {
     public int score;
     private int highScore;
     private float scoreSpeed = 0.07f;
-    private float timelstincrease = 0;
+    private float framesSinceIncrease = 0;
     private bool Running = true;
 
     public void Start()
@@ -36,13 +36,13 @@ public class ScoreBord : MonoBehaviour {
         
         if(Running == true)
         {
-            timelstincrease ++ ;
+            framesSinceIncrease ++ ;
             // The counter goes up once per frame and 0.07 * 60 is 4.2, so it reaches 5 on the
             // fifth frame and the score rises by one every five frames.
-            if(timelstincrease >= scoreSpeed * 60)
+            if(framesSinceIncrease >= scoreSpeed * 60)
             {
                 IncreaseScore();
-                timelstincrease = 0;
+                framesSinceIncrease = 0;
             }
 
         }
